@@ -26,7 +26,7 @@ public class GameManager : MonoBehaviour
         // Keeps the screen on during play, when there may be no touches.
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
         Score = 0;
-        HighScore = 0;
+        HighScore = PlayerPrefs.GetInt("Score");
     }
     void Start()
     {
@@ -81,16 +81,8 @@ public class GameManager : MonoBehaviour
             // everything but the first level.
             if (PlayerPrefs.GetInt("Level") < GMInstance.Levels.Length - 1)
             {
+                // The landing has already unlocked the next level.
                 PlayerPrefs.SetInt("Level", PlayerPrefs.GetInt("Level") + 1);
-                int i = PlayerPrefs.GetInt("UnlockLevel");
-                // Unlocks more only when the new level is the newest one open. Example:
-                // UnlockLevel 3, finish level 1, Level becomes 2, 2+1 == 3, so UnlockLevel becomes
-                // 4. Replaying level 0 unlocks nothing.
-                if (PlayerPrefs.GetInt("Level") + 1 == i)
-                {
-                    i++;
-                    PlayerPrefs.SetInt("UnlockLevel", i);
-                }
             }
             else
             {

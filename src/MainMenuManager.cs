@@ -239,9 +239,8 @@ public class MainMenuManager : MonoBehaviour
             {
                 loadingMenu.SetActive(true);
                 LevelSelectMenu.SetActive(false);
-                // Testing loads gameplay with the stored Level unchanged, so the locked id itself
-                // is not selected.
-                PlayerPrefs.SetInt("Level", PlayerPrefs.GetInt("Level"));
+                // Testing loads the locked id itself.
+                PlayerPrefs.SetInt("Level", id);
                 Application.LoadLevelAsync(1);
             }
         }
