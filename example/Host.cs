@@ -15,8 +15,12 @@ public static partial class Host
     // The player's body and character in the scene that is loaded.
     static Transform Body, Char;
 
-    public static void Main()
+    // The menu's Testing field, as the scene's inspector sets it: "testing" on the command line.
+    public static bool Testing;
+
+    public static void Main(string[] args)
     {
+        Testing = args.Contains("testing");
         Start();
         Console.WriteLine(Screen());
         string line;

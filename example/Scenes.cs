@@ -16,6 +16,7 @@ public static partial class Host
     static void Menu()
     {
         MainMenuManager m = Obj("MainMenuManager").AddComponent<MainMenuManager>();
+        m.Testing = Testing;
         m.MainMenu = Panel("MainMenu", true);
         m.loadingMenu = Panel("LoadingMenu", false);
         m.LevelSelectMenu = Panel("LevelSelectMenu", false);
