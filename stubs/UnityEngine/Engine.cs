@@ -2,7 +2,6 @@
 // small static services that the scripts call. Engine is the host's handle on it.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 
@@ -218,18 +217,9 @@ namespace UnityEngine
             Set(key, "s" + value);
         }
 
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Set(null, null);
-        }
-
         static void Set(string key, string value)
         {
-            if (key != null)
-            {
-                Values[key] = value;
-            }
+            Values[key] = value;
             System.IO.File.WriteAllLines(File, Values.Select(p => p.Key + "\t" + p.Value));
         }
     }

@@ -87,7 +87,7 @@ namespace UnityEngine
         static float Degrees(double radians)
         {
             float d = (float)(radians * 180 / Math.PI % 360);
-            return d < 0 ? d + 360 : d;
+            return d < 0 ? d + 360 : Math.Abs(d);
         }
 
         public static Quaternion Inverse(Quaternion q)
