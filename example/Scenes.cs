@@ -50,9 +50,9 @@ public static partial class Host
     static void Gameplay()
     {
         GameManager g = Obj("GameManager").AddComponent<GameManager>();
-        g.StadiumLevel = Obj("Stadium");
-        g.VillageLevel = Obj("Village");
-        g.CityLevel = Obj("City");
+        g.StadiumLevel = Obj("Stadium", null, false);
+        g.VillageLevel = Obj("Village", null, false);
+        g.CityLevel = Obj("City", null, false);
         g.PlayerPos = Many("StartPoint", null, 0, 0);
         g.Levels = Many("Level", null, 0, 0);
         foreach (GameObject level in g.Levels)
