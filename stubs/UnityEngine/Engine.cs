@@ -15,10 +15,11 @@ namespace UnityEngine
         internal static int ActiveScene = -1, PendingScene = -1;
         static List<(float due, int frame, Action run)> waiting = new List<(float, int, Action)>();
         static int frame;
+        const float FrameTime = 1f / 60;
 
-        // One frame: a pending load, Awake, physics, Start, Update, due Invokes and coroutines,
-        // OnAnimatorIK, LateUpdate.
-        public static void Frame(float seconds = 1f / 60)
+        // One frame of 1/60 s: a pending load, Awake, physics, Start, Update, due Invokes and
+        // coroutines, OnAnimatorIK, LateUpdate.
+        public static void Frame()
         {
             if (PendingScene >= 0)
             {
@@ -29,7 +30,7 @@ namespace UnityEngine
                 Scenes[ActiveScene]();
             }
             frame++;
-            Time.deltaTime = seconds * Time.timeScale;
+            Time.deltaTime = FrameTime * Time.timeScale;
             Time.time += Time.deltaTime;
             List<GameObject> live = Objects.Where(o => o.activeInHierarchy).ToList();
             List<MonoBehaviour> scripts = live.SelectMany(o => o.GetComponents<MonoBehaviour>()).ToList();
