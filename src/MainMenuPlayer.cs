@@ -142,7 +142,7 @@ public class MainMenuPlayer : MonoBehaviour
                 SetPos = false;
                 rb.mass = 8;
                 gameObject.transform.eulerAngles = new Vector3(90, gameObject.transform.eulerAngles.y, gameObject.transform.eulerAngles.z);
-                transform.GetChild(0).rotation = Quaternion.Euler(0, transform.GetChild(0).rotation.y, 0);
+                transform.GetChild(0).rotation = Quaternion.Euler(0, transform.GetChild(0).eulerAngles.y, 0);
                 rb.constraints = RigidbodyConstraints.FreezeRotation;
                 // Reset stays true until R runs, which blocks Update for the whole reset cycle.
                 // These Invoke targets are found by string name.

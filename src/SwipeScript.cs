@@ -287,7 +287,7 @@ public class SwipeScript : MonoBehaviour
                     // Stands the player upright, freezes rotation and makes the body kinematic so
                     // it stays put behind the completion menu.
                     transform.eulerAngles = new Vector3(90, transform.eulerAngles.y, transform.eulerAngles.z);
-                    transform.GetChild(0).rotation = Quaternion.Euler(0, transform.GetChild(0).rotation.y, 0);
+                    transform.GetChild(0).rotation = Quaternion.Euler(0, transform.GetChild(0).eulerAngles.y, 0);
                     rb.constraints = RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationZ | RigidbodyConstraints.FreezeRotationY;
                     rb.isKinematic = true;
 
@@ -350,7 +350,7 @@ public class SwipeScript : MonoBehaviour
             if (transform.GetChild(0).eulerAngles.x >= 335 && transform.GetChild(0).eulerAngles.x <= 355)
             {
                 transform.eulerAngles = new Vector3(90, transform.eulerAngles.y, transform.eulerAngles.z);
-                transform.GetChild(0).rotation = Quaternion.Euler(0, transform.GetChild(0).rotation.y, 0);
+                transform.GetChild(0).rotation = Quaternion.Euler(0, transform.GetChild(0).eulerAngles.y, 0);
                 rb.constraints = RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationZ | RigidbodyConstraints.FreezeRotationY;
                 rb.isKinematic = true;
 
