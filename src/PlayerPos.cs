@@ -8,13 +8,13 @@ public class PlayerPos : MonoBehaviour
         
     }
 
-    public void OnCollisionEnter(Collision S)
+    public void OnCollisionEnter(Collision collision)
     {
-        if (S.gameObject.tag == "Player")
+        if (collision.gameObject.tag == "Player")
         {
             // Expects the SwipeScript on child index 1 of the colliding object. Reordering that
             // object's children breaks this.
-            S.transform.GetChild(1).gameObject.GetComponent<SwipeScript>().TouchSurface = true;
+            collision.transform.GetChild(1).gameObject.GetComponent<SwipeScript>().TouchSurface = true;
             // Following stops on landing.
             GameManager.GMInstance.Cam.GetComponent<UnityStandardAssets.Utility.SmoothFollow>().enabled = false;
         }
