@@ -292,23 +292,22 @@ public class SwipeScript : MonoBehaviour
                     rb.isKinematic = true;
 
                     GameManager.GMInstance.GameCompleteMenu.SetActive(true);
-                    int v = 0;
-                    v = PlayerPrefs.GetInt("UnlockLevel");
+                    int unlockLevel = PlayerPrefs.GetInt("UnlockLevel");
 
                     // UnlockLevel rises only when the level just finished is the newest unlocked
                     // one. With Level 2 and UnlockLevel 3 it becomes 4, and replaying level 1
                     // leaves it at 3.
-                    if (PlayerPrefs.GetInt("Level") + 1 == v)
+                    if (PlayerPrefs.GetInt("Level") + 1 == unlockLevel)
                     {
-                        v = v + 1;
-                        PlayerPrefs.SetInt("UnlockLevel", v);
+                        unlockLevel = unlockLevel + 1;
+                        PlayerPrefs.SetInt("UnlockLevel", unlockLevel);
                     }
 
 
                     // The max of Random.Range is exclusive for ints. GameCompleteTagLine needs at
                     // least one entry, or the indexing below throws.
-                    int a = Random.Range(0, GameManager.GMInstance.GameCompleteTagLine.Length);
-                    GameManager.GMInstance.GameCompleteText.text = GameManager.GMInstance.GameCompleteTagLine[a];
+                    int tagLine = Random.Range(0, GameManager.GMInstance.GameCompleteTagLine.Length);
+                    GameManager.GMInstance.GameCompleteText.text = GameManager.GMInstance.GameCompleteTagLine[tagLine];
                     GameManager.GMInstance.ConffetiEffect.SetActive(true);
                    
 
@@ -355,22 +354,21 @@ public class SwipeScript : MonoBehaviour
                 rb.isKinematic = true;
 
                 GameManager.GMInstance.GameCompleteMenu.SetActive(true);
-                int v = 0;
-                v = PlayerPrefs.GetInt("UnlockLevel");
+                int unlockLevel = PlayerPrefs.GetInt("UnlockLevel");
 
-                if (PlayerPrefs.GetInt("Level") + 1 == v)
+                if (PlayerPrefs.GetInt("Level") + 1 == unlockLevel)
                 {
-                    v = v + 1;
-                    PlayerPrefs.SetInt("UnlockLevel", v );
+                    unlockLevel = unlockLevel + 1;
+                    PlayerPrefs.SetInt("UnlockLevel", unlockLevel);
                 }
 
 
 
-                int a = Random.Range(0, GameManager.GMInstance.GameCompleteTagLine.Length);
+                int tagLine = Random.Range(0, GameManager.GMInstance.GameCompleteTagLine.Length);
 
                     GameManager.GMInstance.FlipText.GetComponent<Animator>().SetTrigger("AddScore");
                     T.text = "KKKK " + i++;
-                    GameManager.GMInstance.GameCompleteText.text = GameManager.GMInstance.GameCompleteTagLine[a];
+                    GameManager.GMInstance.GameCompleteText.text = GameManager.GMInstance.GameCompleteTagLine[tagLine];
                 GameManager.GMInstance.ConffetiEffect.SetActive(true);
                     Invoke("Add", .8f);
                
