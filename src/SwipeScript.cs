@@ -397,12 +397,12 @@ public class SwipeScript : MonoBehaviour
     public void Add()
     {
         GameManager.GMInstance.FlipText.gameObject.SetActive(false);
-        GameManager.GMInstance.Score = GameManager.GMInstance.Score + int.Parse((flips * 100).ToString());
-        GameManager.GMInstance.ScoreText.text = (GameManager.GMInstance.Score ).ToString();
+        GameManager.GMInstance.Score = GameManager.GMInstance.Score + (int)(flips * 100);
+        GameManager.GMInstance.ScoreText.text = GameManager.GMInstance.Score.ToString();
         GameManager.GMInstance.ScoreText.GetComponent<Animator>().SetTrigger("Score");
         GameManager.GMInstance.CompleteText.gameObject.SetActive(true);
         GameManager.GMInstance.Score = GameManager.GMInstance.Score + GameManager.GMInstance.CompleteScore;
-        GameManager.GMInstance.ScoreText.text = (GameManager.GMInstance.Score).ToString();
+        GameManager.GMInstance.ScoreText.text = GameManager.GMInstance.Score.ToString();
         GameManager.GMInstance.ScoreText.GetComponent<Animator>().SetTrigger("Score");
         // The "Score" key always ends up holding the larger of Score and HighScore.
         if (GameManager.GMInstance.Score > GameManager.GMInstance.HighScore)
