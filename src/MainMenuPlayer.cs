@@ -185,9 +185,9 @@ public class MainMenuPlayer : MonoBehaviour
 
             transform.root.position = StartPosParent;
             transform.root.rotation = Quaternion.Euler(0, -90, 0);
-            transform.GetChild(0).rotation = Quaternion.Euler(0, 0, 0);
-            transform.localPosition = new Vector3(0, 0, 0);
-            transform.localRotation = Quaternion.Euler(0, 0, 0);
+            transform.GetChild(0).rotation = Quaternion.identity;
+            transform.localPosition = Vector3.zero;
+            transform.localRotation = Quaternion.identity;
             // Root motion returns after 1 s. The loop restarts after 2 s, when R clears Reset.
             Invoke("Apply", 1f);
             Invoke("R", 2f);
