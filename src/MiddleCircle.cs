@@ -14,9 +14,9 @@ public class MiddleCircle : MonoBehaviour
     /// Deactivated objects get no trigger events, so disabling Other stops the other circles from
     /// also completing the level. GameComplete is what lets GameManager.Next advance.
     /// </summary>
-    public void OnTriggerEnter(Collider other)
+    public void OnTriggerEnter(Collider collider)
     {
-        if (other.gameObject.tag == "Player")
+        if (collider.gameObject.tag == "Player")
         {
             for (int i = 0; i < Other.Length; i++)
             {
